@@ -1,0 +1,20 @@
+using UnityEngine;
+using System;
+
+/// <summary>
+/// Asset holding an icon, title and sections of heading, text and link fields for display in the
+/// editor.
+/// </summary>
+public class Readme : ScriptableObject
+{
+	public Texture2D icon;
+	public string title;
+	public Section[] sections;
+	public bool loadedLayout;
+
+	[Serializable]
+	public class Section
+	{
+		public string heading, text, linkText, url;
+	}
+}

@@ -1,0 +1,52 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Library containing sound effects that can be used with the SoundManager.
+/// </summary>
+public class SoundLibrary : MonoBehaviour
+{
+    /// <summary>
+    /// All groups are flattened into one dictionary, so soundName must be unique across every group
+    /// or Add throws.
+    /// </summary>
+    [SerializeField] private SoundEffectGroup[] soundEffects;
+
+    //Converts the arrays to dictionary to make retrieval easier
+    private void Awake()
+    {
+        //Iterate through sfx
+        foreach(SoundEffectGroup group in soundEffects)
+        {
+            foreach (SoundEffect sfx in group.soundEffects)
+            {
+                sfxDictionary.Add(sfx.soundName, sfx);
+            }
+        }
+    }
+
+    //Gets an audio clip from the library
+    public AudioClip GetClipFromName(string name)
+    {
+        SoundEffect sfx;
+        bool found = sfxDictionary.TryGetValue(name, out sfx);
+        // A missing name and an empty clip list both return null with a warning.
+        if (found && sfx.clips != null && sfx.clips.Length > 0)
+        {
+            // A random clip is picked on each call for variation.
+            int randomIndex = UnityEngine.Random.Range(0, sfx.clips.Length);
+            return sfx.clips[randomIndex];
+        }        
+        else
+        {
+            Debug.LogWarning("Sound effect not found: " + name);
+            return null;
+        }
+    }
+
+    #region Dictionary
+    //SFX dictionary for easy access
+    public Dictionary<string, SoundEffect> sfxDictionary = new Dictionary<string, SoundEffect>();
+    #endregion
+}

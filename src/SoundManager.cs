@@ -1,0 +1,240 @@
+using UnityEngine;
+using UnityEngine.Audio;
+using System.Collections;
+using System.Collections.Generic;
+
+public class SoundManager : Singleton<SoundManager>
+{
+    [Header("References")]
+    [SerializeField] private AudioMixerGroup sfxAudioMixerGroup;
+    [SerializeField] private AudioSource sfx2DSource;
+    [SerializeField] private SoundLibrary _soundLibrary;
+    private List<AudioSource> _audioSourcePool = new List<AudioSource>();
+    private List<AudioSource> _sourcesInScene = new List<AudioSource>();
+
+    /// <summary>
+    /// When the library is found on this object, the method returns before the pool is filled. The
+    /// pool stays empty and pooled playback finds no source.
+    /// </summary>
+    protected override void Awake()
+    {
+        base.Awake();
+        if(_soundLibrary == null)
+        {
+            _soundLibrary = GetComponent<SoundLibrary>();
+            return;
+        }
+
+        // Initialize the pool of AudioSources
+        for (int i = 0; i < 10; i++)
+        {
+            // Pooled sources are components of this GameObject, so they all share its transform.
+            AudioSource audioSource = gameObject.AddComponent<AudioSource>();
+            audioSource.playOnAwake = false;
+            audioSource.spatialBlend = 1f; // Set to 3D sound
+            audioSource.outputAudioMixerGroup = sfxAudioMixerGroup;
+            _audioSourcePool.Add(audioSource);
+        }
+    }
+
+    private void Start()
+    {
+        // Only sources that exist at Start, including the pool created in Awake, are stopped by
+        // StopAllSFX.
+        _sourcesInScene.AddRange(FindObjectsByType<AudioSource>(FindObjectsSortMode.None));
+    }
+
+    #region Sound Playback Methods
+
+    //Plays an audio clip in 3D at the given position!
+    public void PlaySFX3D(string clipName, Vector3 position, float pitch = 1f, float volume = 1f)
+    {
+        AudioSource audioSource = GetAvailableAudioSource();
+
+        if (audioSource != null)
+        {
+            // This moves the manager's own GameObject, and with it every pooled source, including
+            // any that is still playing.
+            audioSource.transform.position = position;
+            audioSource.clip = _soundLibrary.GetClipFromName(clipName);
+            audioSource.spatialBlend = 1f; // Set to 3D sound
+            audioSource.pitch = pitch;
+            audioSource.volume = volume;
+            audioSource.Play();
+        }
+    }
+
+    public void PlaySFX3D(string clipName, AudioSource audioSource, float pitch = 1f, float volume = 1f)
+    {
+        if (audioSource != null)
+        {
+            audioSource.clip = _soundLibrary.GetClipFromName(clipName);
+            audioSource.spatialBlend = 1f; // Set to 3D sound
+            audioSource.pitch = pitch;
+            audioSource.volume = volume;
+            audioSource.Play();
+        }
+    }
+
+
+    //Plays an audio clip in 2D for the player.
+    public void PlaySFX2D(string clipName, float pitch = 1f, float volume = 1f)
+    {
+        AudioClip clipToPlay = _soundLibrary.GetClipFromName(clipName);
+        sfx2DSource.loop = false;
+
+        AudioSource audioSource = sfx2DSource;
+        //Guarantees sound plays
+        if(sfx2DSource.isPlaying)
+        {
+            audioSource = GetAvailableAudioSource();
+        }
+
+        if (clipToPlay != null && audioSource != null)
+        {
+            audioSource.outputAudioMixerGroup = sfx2DSource.outputAudioMixerGroup;
+            audioSource.loop = false;
+            audioSource.clip = clipToPlay;
+            audioSource.pitch = pitch;
+            audioSource.volume = volume;
+            audioSource.Play();
+        }   
+    }
+
+    public void StartSFX2DLoop(string clipName, float pitch = 1f, float volume = 1f)
+    {
+        AudioClip clipToPlay = _soundLibrary.GetClipFromName(clipName);
+
+        AudioSource audioSource = sfx2DSource;
+
+        // Any clip left on the 2D source, even a stopped one, sends the loop to a pooled source.
+        if(sfx2DSource.isPlaying || sfx2DSource.clip != null)
+        {
+            audioSource = GetAvailableAudioSource();
+            audioSource.outputAudioMixerGroup = sfx2DSource.outputAudioMixerGroup;
+        }
+
+        if (clipToPlay != null)
+        {
+            audioSource.loop = true;
+            audioSource.clip = clipToPlay;
+            audioSource.pitch = pitch;
+            audioSource.volume = volume;
+            audioSource.Play();
+        }
+    }
+
+    public void EndSFX2DLoop(string clipName, float pitch = 1f, float volume = 1f)
+    {
+        AudioClip clipToStop = _soundLibrary.GetClipFromName(clipName);
+
+        // GetClipFromName picks at random, so for a sound with several clips this may look for a
+        // different clip than the one looping.
+        AudioSource audioSource = FindAudioSourcePlayingThis(clipToStop);
+
+        if (clipToStop != null && audioSource != null)
+        {
+            audioSource.loop = false;
+            audioSource.Stop();
+        }   
+    }
+    
+
+    //Plays an audio clip in 2D for the player.
+    public void PlaySFX2D(string clipName)
+    {
+        // A call with only a name binds to this overload, not the one with defaulted pitch and
+        // volume. It replaces whatever the 2D source plays and keeps that source's last pitch,
+        // volume and loop settings.
+        AudioClip clipToPlay = _soundLibrary.GetClipFromName(clipName);
+        if (clipToPlay != null)
+        {
+            sfx2DSource.clip = clipToPlay;
+            sfx2DSource.Play();
+        }   
+    }
+
+    public void StopAllSFX()
+    {
+        foreach (AudioSource source in _sourcesInScene)
+        {
+            source.Stop();
+        }
+    }
+
+    public void FadeOutSFX(AudioSource source, float fadeTime)
+    {
+        StartCoroutine(FadeOutRoutine(source, fadeTime));
+    }
+
+    public void FadeInSFX(AudioSource source, float fadeTime)
+    {
+        StartCoroutine(FadeInRoutine(source, fadeTime));
+    }
+
+    private IEnumerator FadeInRoutine(AudioSource source, float fadeTime)
+    {
+        float startVolume = 0;
+        source.volume = startVolume;
+        source.Play();
+
+        // Uses scaled time. A fadeTime of zero or less skips the loop and leaves the volume at 0.
+        // The last step may end just short of 1.
+        for (float t = 0; t < fadeTime; t += Time.deltaTime)
+        {
+            source.volume = Mathf.Lerp(startVolume, 1, t / fadeTime);
+            yield return null;
+        }
+    }
+
+    //Fade out and stop audio source
+    private IEnumerator FadeOutRoutine(AudioSource source, float fadeTime)
+    {
+        float startVolume = source.volume;
+        for (float t = 0; t < fadeTime; t += Time.deltaTime)
+        {
+            source.volume = Mathf.Lerp(startVolume, 0, t / fadeTime);
+            yield return null;
+        }
+        source.Stop();
+        // The original volume is restored after stopping, so the next Play is not silent.
+        source.volume = startVolume;
+    }
+
+    #endregion
+
+    #region Audio Source Methods
+    //Gets the next available audiosource used to play sound effects
+    private AudioSource GetAvailableAudioSource()
+    {
+        // Returns the first idle pooled source, or null when all are busy or the pool is empty.
+        AudioSource source;
+        
+        foreach (AudioSource s in _audioSourcePool)
+        {
+            if (s.isPlaying == false)
+            {
+                source = s;
+                return source;
+            }
+        }
+        return null;
+    }
+
+    private AudioSource FindAudioSourcePlayingThis(AudioClip clip)
+    {
+        if(clip == null)
+        {
+            return null;
+        }
+        foreach (AudioSource s in FindObjectsOfType<AudioSource>())
+        {
+            if (s.isPlaying && s.clip == clip)
+            {
+                return s;
+            }
+        }
+        return null;
+    }
+    #endregion
+}

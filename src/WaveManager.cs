@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Singleton with no members yet.
+/// </summary>
+public class WaveManager : Singleton<WaveManager>
+{
+
+}

@@ -1,0 +1,49 @@
+using UnityEngine;
+using UnityEngine.Rendering;
+
+public class player_interactable_section : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    /// <summary>
+    /// Called only if this object has a Renderer. Enables the collider once the object is seen.
+    /// </summary>
+    public void OnBecameVisible()
+    {
+        //when the game object is on screen, set the mask interactable
+
+        GetComponent<BoxCollider2D>().enabled = true;
+        print("is visible");
+
+    }
+
+    public void OnTriggerEnter2D(Collider2D collision)
+    {
+        // Matches only an object named exactly "mask". Leaving disables the collider again even
+        // while the object is on screen.
+        if (collision.name == "mask")
+        {
+            print("mask is overlapping " + transform.name);
+            GetComponent<BoxCollider2D>().enabled = true;
+        }
+
+        
+    }
+
+    public void OnTriggerExit2D(Collider2D collision)
+    {
+        if (collision.name == "mask")
+        {
+            print("mask is not overlapping " + transform.name);
+            GetComponent<BoxCollider2D>().enabled = false;
+        }
+    }
+
+    void Update()
+    {
+        
+    }
+}
