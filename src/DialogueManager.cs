@@ -55,7 +55,7 @@ public class DialogueManager : Singleton<DialogueManager>
         // Only one message at a time; a call while visible is dropped, not queued.
         if (_isActive) return;
 
-        dialogueText.text = "message";
+        dialogueText.text = "";
         ToggleDialogueVisibility(true);
         StartCoroutine(WaitForDialogueToFinish(message, duration));
     }

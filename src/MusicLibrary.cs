@@ -1,11 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
 /// Database of all the music tracks in the game.
 /// </summary>
-public class MusicLibrary : MonoBehaviour
+public class MusicLibrary : MonoBehaviour, IGameSystem
 {
     /// <summary>
     /// Tracks are indexed by trackName in Awake, so name lookups made before that find nothing.
@@ -22,6 +23,22 @@ public class MusicLibrary : MonoBehaviour
             // A duplicate trackName throws here, and any later tracks are not added.
             musicDictionary.Add(mTrack.trackName, mTrack);
         }
+    }
+
+    /// <summary>
+    /// Asks every track's clip to load its audio data; IsComplete reports when all have.
+    /// </summary>
+    public void Initialise()
+    {
+        foreach (MusicTrack mTrack in musicTracks)
+        {
+            mTrack.clip.LoadAudioData();
+        }
+    }
+
+    public bool IsComplete()
+    {
+        return musicTracks.All(mTrack => mTrack.clip.loadState == AudioDataLoadState.Loaded);
     }
 
     public MusicTrack GetRandomTrack()

@@ -1,11 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
 /// Library containing sound effects that can be used with the SoundManager.
 /// </summary>
-public class SoundLibrary : MonoBehaviour
+public class SoundLibrary : MonoBehaviour, IGameSystem
 {
     /// <summary>
     /// All groups are flattened into one dictionary, so soundName must be unique across every group
@@ -43,6 +44,23 @@ public class SoundLibrary : MonoBehaviour
             Debug.LogWarning("Sound effect not found: " + name);
             return null;
         }
+    }
+
+    /// <summary>
+    /// Asks every clip of every group to load its audio data; IsComplete reports when all have.
+    /// </summary>
+    public void Initialise()
+    {
+        foreach (AudioClip clip in soundEffects.SelectMany(group => group.soundEffects).SelectMany(sfx => sfx.clips))
+        {
+            clip.LoadAudioData();
+        }
+    }
+
+    public bool IsComplete()
+    {
+        return soundEffects.SelectMany(group => group.soundEffects).SelectMany(sfx => sfx.clips)
+            .All(clip => clip.loadState == AudioDataLoadState.Loaded);
     }
 
     #region Dictionary

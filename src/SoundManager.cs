@@ -12,17 +12,12 @@ public class SoundManager : Singleton<SoundManager>
     private List<AudioSource> _audioSourcePool = new List<AudioSource>();
     private List<AudioSource> _sourcesInScene = new List<AudioSource>();
 
-    /// <summary>
-    /// When the library is found on this object, the method returns before the pool is filled. The
-    /// pool stays empty and pooled playback finds no source.
-    /// </summary>
     protected override void Awake()
     {
         base.Awake();
         if(_soundLibrary == null)
         {
             _soundLibrary = GetComponent<SoundLibrary>();
-            return;
         }
 
         // Initialize the pool of AudioSources
