@@ -242,8 +242,8 @@ public static class Level
         var fallZone = New("FallZone", null, 0, -7);
         Box(fallZone, 16, 1, true);
         Add<EventOnTrigger>(fallZone, ("collisionTag", "Player"), ("OnTriggerEnter", Event(() => checkpoints.TeleportToCheckpoint(0))));
-        var musicZone = New("MusicZone", null, 4.5f, 0);
-        Box(musicZone, 0.5f, 9, true);
+        var musicZone = New("MusicZone", null, 4.5f, -2.5f);
+        Box(musicZone, 0.5f, 2, true);
         Add<EventOnTrigger>(musicZone, ("collisionTag", "Player"), ("OnTriggerEnter", Event(() => musicManager.PlayMusic("Tense"))));
 
         // Masks, each waiting at its pickup.
@@ -261,17 +261,18 @@ public static class Level
             Art(pickup, 0.5f, 0.5f);
             Box(pickup, 1, 1, true);
             var spiral = Add<SpiralIntoSizeSprite>(pickup);
-            spiral.OnSpiralComplete = Event(() => pickup.SetActive(false));
-            spiral.OnSpiralCompleteDelayed = new UnityEvent();
+            spiral.OnSpiralComplete = Event(() => pickup.GetComponent<SpriteRenderer>().enabled = false);
+            spiral.DelayBeforeComplete = 0.5f;
+            spiral.OnSpiralCompleteDelayed = Event(() => pickup.SetActive(false));
             Add<Interactable>(pickup, ("interactPromptText", "Pick up " + colour + " mask"), ("removePromptAfterInteract", true),
                 ("onInteract", Event(() => maskEnableHandler.PickupMask(mask), () => notificationManager.ShowNotification("Picked up the " + colour + " mask"), spiral.Activate)));
         }
 
-        var sign = New("Sign", null, 5.5f, -2.6f);
+        var sign = New("Sign", null, 7, -2.6f);
         Art(sign, 0.6f, 0.8f);
         Box(sign, 1, 1, true);
         var pop = Add<TweenToScale>(sign, ("initialScale", new Vector3(0.6f, 0.8f, 1)), ("targetScale", new Vector3(0.9f, 1.2f, 1)));
-        Add<Interactable>(sign, ("interactPromptText", "Read"), ("onInteract", Event(() => dialogueManager.ShowDialogue("Masks reveal what their colours cover."), pop.Activate)));
+        Add<Interactable>(sign, ("interactPromptText", "Read"), ("removePromptAfterInteract", true), ("onInteract", Event(() => dialogueManager.ShowDialogue("Masks reveal what their colours cover."), pop.Activate)));
 
         var enemy = New("Enemy", null, 6, 2);
         enemy.tag = "Enemy";
@@ -287,7 +288,7 @@ public static class Level
 
         // The older mask helpers, up out of the way: a box split into sub-boxes, a box made solid
         // by mask1 or mask2, and a section switched on by "mask".
-        var split = New("SplitPlatform", null, 6, -1);
+        var split = New("SplitPlatform", null, -2, 1);
         split.transform.localScale = new Vector3(2, 0.3f, 1);
         var splitter = Add<platform_colliders>(split);
         splitter.reference_collider = Box(split, 1, 1, true);
