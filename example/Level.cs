@@ -200,7 +200,7 @@ public static class Level
         Add<AlwaysLookAtCamera>(prompt);
         Add<Interactor>(interactor, ("interactableDetector", Box(interactor, 1.9f, 1, true)), ("interactorUIHolder", prompt.transform));
         Add<PlayerMiscInputController>(player);
-        var shootPoint = New("ShootPoint", player.transform, 0.8f, 0);
+        var shootPoint = New("ShootPoint", player.transform, 0, 0.3f);
         var shooter = Add<Shooter>(player, ("allyTags", new List<string> { "Player" }), ("baseStats", baseStats), ("projectilePrefab", projectile), ("shootPoint", shootPoint.transform));
         var crosshair = New("Crosshair");
         Add<CrosshairHandler>(crosshair);
@@ -242,8 +242,8 @@ public static class Level
         var fallZone = New("FallZone", null, 0, -7);
         Box(fallZone, 16, 1, true);
         Add<EventOnTrigger>(fallZone, ("collisionTag", "Player"), ("OnTriggerEnter", Event(() => checkpoints.TeleportToCheckpoint(0))));
-        var musicZone = New("MusicZone", null, 4.5f, -2.5f);
-        Box(musicZone, 0.5f, 2, true);
+        var musicZone = New("MusicZone", null, 4.2f, -2.5f);
+        Box(musicZone, 0.4f, 2, true);
         Add<EventOnTrigger>(musicZone, ("collisionTag", "Player"), ("OnTriggerEnter", Event(() => musicManager.PlayMusic("Tense"))));
 
         // Masks, each waiting at its pickup.
@@ -282,7 +282,7 @@ public static class Level
         enemyBody.linearDamping = 2;
         Box(enemy, 1, 1, false);
         var damageZone = New("DamageZone", enemy.transform);
-        Box(damageZone, 1.5f, 1.5f, true);
+        Box(damageZone, 1, 1, true);
         Add<TriggerCollider2DHandler>(damageZone);
         Add<EnemyEntity>(enemy, ("maxHealth", 20f), ("moveSpeed", 2f));
 
