@@ -105,10 +105,18 @@ public class PlayingTests
         Play.Frames(10, Play.Mouse(new Vector3(5, 0)));
         Assert.Equal(2f, Pos("mask_1").x, 2);
 
+        // Where masks overlap, the one with the higher sorting order is taken.
+        var overlap = green + new Vector3(0.5f, 0);
+        Drag("mask_1", overlap);
+        Play.Find("mask_2").GetComponent<SpriteRenderer>().sortingOrder = 1;
+        Drag("mask_2", new Vector3(-2, 1));
+        Assert.Equal(overlap.x, Pos("mask_1").x, 2);
+        Assert.Equal(-2f, Pos("mask_2").x, 2);
+
         // Gamepad: the right stick moves mask_<choice>; the trigger cycles the choice.
         Play.Frames(30, "pad", "rstick=1,0");
-        Assert.True(Pos("mask_1").x > 4f);
-        Assert.Equal(green.x, Pos("mask_2").x, 2);
+        Assert.Equal(overlap.x + 2.5f, Pos("mask_1").x, 1);
+        Assert.Equal(-2f, Pos("mask_2").x, 2);
         Play.Frames(1, "pad", "rtrigger");
         Play.Frames(300, "pad", "rstick=0,-1");
         Assert.Equal(-4.5f, Pos("mask_2").y, 2);
