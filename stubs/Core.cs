@@ -44,21 +44,21 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) => Engine.Destroy(obj);
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
+        public static GameObject Instantiate(GameObject original, Transform parent)
         {
             var copy = Engine.Copy(original);
             copy.transform.SetParent(parent, false);
             Engine.WakeCopy(copy);
-            return (T)(Object)copy;
+            return copy;
         }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
         {
             var copy = Engine.Copy(original);
             copy.transform.position = position;
             copy.transform.rotation = rotation;
             Engine.WakeCopy(copy);
-            return (T)(Object)copy;
+            return copy;
         }
 
         public static T FindFirstObjectByType<T>() => FindObjectsOfType<T>().FirstOrDefault();
@@ -172,7 +172,6 @@ namespace UnityEngine
         public bool TryGetComponent<T>(out T component) => gameObject.TryGetComponent(out component);
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
-        public override string ToString() => gameObject?.name;
     }
 
     public class Behaviour : Component
