@@ -20,7 +20,6 @@ namespace UnityEngine
         public RequireComponent(Type t0, Type t1 = null, Type t2 = null) { types = new[] { t0, t1, t2 }.Where(t => t != null).ToArray(); }
     }
 
-    public class UnityException : Exception { public UnityException(string message) : base(message) { } }
     public class MissingReferenceException : Exception { }
 
     public enum FindObjectsSortMode { None, InstanceID }

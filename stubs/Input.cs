@@ -78,21 +78,16 @@ namespace UnityEngine.InputSystem
 
     public class InputAction
     {
-        public struct CallbackContext
-        {
-            public InputAction action;
-        }
+        public struct CallbackContext { }
 
         static readonly List<InputAction> Enabled = new List<InputAction>();
         readonly string _key;
 
-        public string name { get; }
         public event Action<CallbackContext> performed;
 
         /// <summary>A binding path such as "&lt;Keyboard&gt;/escape".</summary>
         public InputAction(string name = null, string binding = null)
         {
-            this.name = name;
             _key = binding?.Substring(binding.IndexOf('/') + 1);
         }
 
@@ -103,7 +98,7 @@ namespace UnityEngine.InputSystem
         internal static void Fire()
         {
             foreach (var a in Enabled.ToArray())
-                if (Enabled.Contains(a) && Devices.Down(a._key)) a.performed?.Invoke(new CallbackContext { action = a });
+                if (Enabled.Contains(a) && Devices.Down(a._key)) a.performed?.Invoke(new CallbackContext());
         }
     }
 }

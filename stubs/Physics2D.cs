@@ -34,7 +34,7 @@ namespace UnityEngine
         public bool isTrigger;
         public PhysicsMaterial2D sharedMaterial;
         public abstract Bounds bounds { get; }
-        public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
+        internal Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
     }
 
     public class BoxCollider2D : Collider2D
