@@ -51,7 +51,7 @@ public class SoundLibrary : MonoBehaviour, IGameSystem
     /// </summary>
     public void Initialise()
     {
-        foreach (AudioClip clip in soundEffects.SelectMany(group => group.soundEffects).SelectMany(sfx => sfx.clips))
+        foreach (AudioClip clip in AllClips())
         {
             clip.LoadAudioData();
         }
@@ -59,8 +59,12 @@ public class SoundLibrary : MonoBehaviour, IGameSystem
 
     public bool IsComplete()
     {
-        return soundEffects.SelectMany(group => group.soundEffects).SelectMany(sfx => sfx.clips)
-            .All(clip => clip.loadState == AudioDataLoadState.Loaded);
+        return AllClips().All(clip => clip.loadState == AudioDataLoadState.Loaded);
+    }
+
+    private IEnumerable<AudioClip> AllClips()
+    {
+        return soundEffects.SelectMany(group => group.soundEffects).SelectMany(sfx => sfx.clips);
     }
 
     #region Dictionary

@@ -90,6 +90,7 @@ namespace UnityEngine
 
         internal static void Step(float dt)
         {
+            var colliders = All().ToList();
             foreach (var body in Object.FindObjectsOfType<Rigidbody2D>())
             {
                 if (body.bodyType == RigidbodyType2D.Static) continue;
@@ -100,12 +101,12 @@ namespace UnityEngine
                 }
                 var own = body.gameObject.components.OfType<Collider2D>().Where(c => c.enabled && !c.isTrigger).ToList();
                 var solids = body.bodyType == RigidbodyType2D.Dynamic && own.Count > 0
-                    ? All().Where(c => !c.isTrigger && c.attachedRigidbody != body && !own.Any(o => Overlap(o.bounds, c.bounds, -1e-4f))).ToList()
+                    ? colliders.Where(c => !c.isTrigger && c.attachedRigidbody != body && !own.Any(o => Overlap(o.bounds, c.bounds, -1e-4f))).ToList()
                     : new List<Collider2D>();
                 Move(body, own, solids, new Vector3(body.linearVelocity.x * dt, 0), 0);
                 Move(body, own, solids, new Vector3(0, body.linearVelocity.y * dt), 1);
             }
-            Contact();
+            Contact(colliders);
         }
 
         /// <summary>Moves the body along one axis, stopping flush against the first solid in the way.</summary>
@@ -136,9 +137,8 @@ namespace UnityEngine
         }
 
         /// <summary>Sends enter and exit messages for each pair that touches where one side has a body.</summary>
-        static void Contact()
+        static void Contact(List<Collider2D> all)
         {
-            var all = All().ToList();
             var now = new Dictionary<(Collider2D, Collider2D), bool>();
             for (int i = 0; i < all.Count; i++)
                 for (int j = i + 1; j < all.Count; j++)
