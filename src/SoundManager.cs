@@ -23,8 +23,10 @@ public class SoundManager : Singleton<SoundManager>
         // Initialize the pool of AudioSources
         for (int i = 0; i < 10; i++)
         {
-            // Pooled sources are components of this GameObject, so they all share its transform.
-            AudioSource audioSource = gameObject.AddComponent<AudioSource>();
+            // Each pooled source sits on a child of its own, so placing one for a 3D sound moves no
+            // other.
+            AudioSource audioSource = new GameObject("PooledAudioSource").AddComponent<AudioSource>();
+            audioSource.transform.SetParent(transform);
             audioSource.playOnAwake = false;
             audioSource.spatialBlend = 1f; // Set to 3D sound
             audioSource.outputAudioMixerGroup = sfxAudioMixerGroup;
@@ -48,8 +50,6 @@ public class SoundManager : Singleton<SoundManager>
 
         if (audioSource != null)
         {
-            // This moves the manager's own GameObject, and with it every pooled source, including
-            // any that is still playing.
             audioSource.transform.position = position;
             audioSource.clip = _soundLibrary.GetClipFromName(clipName);
             audioSource.spatialBlend = 1f; // Set to 3D sound
@@ -106,6 +106,8 @@ public class SoundManager : Singleton<SoundManager>
         if(sfx2DSource.isPlaying || sfx2DSource.clip != null)
         {
             audioSource = GetAvailableAudioSource();
+            // With every pooled source busy, the loop is not started.
+            if (audioSource == null) return;
             audioSource.outputAudioMixerGroup = sfx2DSource.outputAudioMixerGroup;
         }
 
@@ -123,9 +125,15 @@ public class SoundManager : Singleton<SoundManager>
     {
         AudioClip clipToStop = _soundLibrary.GetClipFromName(clipName);
 
-        // GetClipFromName picks at random, so for a sound with several clips this may look for a
-        // different clip than the one looping.
-        AudioSource audioSource = FindAudioSourcePlayingThis(clipToStop);
+        // GetClipFromName picks at random, so every clip of the sound is looked for.
+        AudioSource audioSource = null;
+        if (clipToStop != null)
+        {
+            foreach (AudioClip clip in _soundLibrary.sfxDictionary[clipName].clips)
+            {
+                if (audioSource == null) audioSource = FindAudioSourcePlayingThis(clip);
+            }
+        }
 
         if (clipToStop != null && audioSource != null)
         {
@@ -139,13 +147,16 @@ public class SoundManager : Singleton<SoundManager>
     public void PlaySFX2D(string clipName)
     {
         // A call with only a name binds to this overload, not the one with defaulted pitch and
-        // volume. It replaces whatever the 2D source plays and keeps that source's last pitch,
-        // volume and loop settings.
+        // volume. It replaces a one-shot on the 2D source and keeps that source's last pitch and
+        // volume; a loop playing there is left alone and the clip goes to a pooled source.
         AudioClip clipToPlay = _soundLibrary.GetClipFromName(clipName);
-        if (clipToPlay != null)
+        AudioSource audioSource = sfx2DSource.loop && sfx2DSource.isPlaying ? GetAvailableAudioSource() : sfx2DSource;
+        if (clipToPlay != null && audioSource != null)
         {
-            sfx2DSource.clip = clipToPlay;
-            sfx2DSource.Play();
+            audioSource.outputAudioMixerGroup = sfx2DSource.outputAudioMixerGroup;
+            audioSource.loop = false;
+            audioSource.clip = clipToPlay;
+            audioSource.Play();
         }   
     }
 

@@ -39,7 +39,7 @@ public class AudioTests
         Play.Start();
         var sounds = SoundManager.Instance;
         var sfx2D = Play.Get<AudioSource>("SoundManager");
-        var pool = Play.Find("SoundManager").GetComponents();
+        var pool = Play.Find("SoundManager").AudioSources();
         Assert.Equal(10, pool.Count(s => s != sfx2D));
 
         sounds.PlaySFX2D("MaskDrag");
@@ -48,9 +48,12 @@ public class AudioTests
         var pooled = pool.Single(s => s.isPlaying && s != sfx2D);
         Assert.Equal(("MaskCharge", 1.5f, 0.5f), (pooled.clip.name, pooled.pitch, pooled.volume));
 
+        // Each 3D sound stays where it was played.
         sounds.PlaySFX3D("Land", new Vector3(3, 1));
-        Assert.Equal(new Vector3(3, 1), Play.Find("SoundManager").transform.position);
-        Assert.Equal(2, pool.Count(s => s.isPlaying && s != sfx2D));
+        var land = pool.Single(s => s.isPlaying && s.clip.name == "Land");
+        sounds.PlaySFX3D("MaskDrag", new Vector3(-3, 1));
+        Assert.Equal(new Vector3(3, 1), land.transform.position);
+        Assert.Equal(3, pool.Count(s => s.isPlaying && s != sfx2D));
 
         sounds.StartSFX2DLoop("MaskHum");
         var hum = pool.Single(s => s.isPlaying && s.loop);
@@ -93,12 +96,43 @@ public class AudioTests
         SoundManager.Instance.PlaySFX2D("Nope");
         SoundManager.Instance.PlaySFX3D("Nope", Vector3.zero);
         Assert.Equal(2, Play.Take().Split("Warning: Sound effect not found: Nope").Length - 1);
-        Assert.DoesNotContain(Play.Find("SoundManager").GetComponents(), s => s.isPlaying);
+        Assert.DoesNotContain(Play.Find("SoundManager").AudioSources(), s => s.isPlaying);
+    }
+
+    [Fact]
+    public void LoopsKeepTheirSourceEndOnAnyClipAndNeedAFreeSource()
+    {
+        Play.Start(0);
+        var sounds = SoundManager.Instance;
+        var sfx2D = Play.Get<AudioSource>("SoundManager");
+        var sources = Play.Find("SoundManager").AudioSources();
+
+        // A one-shot by name leaves a loop on the 2D source playing and does not loop itself.
+        sounds.StartSFX2DLoop("MaskHum");
+        sounds.PlaySFX2D("MaskDrag");
+        Assert.Equal(("MaskHum", true), (sfx2D.clip.name, sfx2D.isPlaying));
+        Assert.False(sources.Single(s => s.clip?.name == "MaskDrag").loop);
+        sounds.EndSFX2DLoop("MaskHum");
+        Assert.False(sfx2D.isPlaying);
+
+        // Whichever of its clips loops, ending the sound stops it.
+        for (int i = 0; i < 20; i++)
+        {
+            sounds.StartSFX2DLoop("Jump");
+            sounds.EndSFX2DLoop("Jump");
+        }
+        Assert.DoesNotContain(sources, s => s.isPlaying && s.loop);
+
+        // With every pooled source busy, no loop starts.
+        for (int i = 0; i < 10; i++) sounds.PlaySFX3D("MaskHum", Vector3.zero);
+        sounds.StartSFX2DLoop("Jump");
+        Assert.DoesNotContain(sources, s => s.isPlaying && s.loop);
     }
 }
 
 static class AudioSourceList
 {
-    public static System.Collections.Generic.List<AudioSource> GetComponents(this GameObject g) =>
-        Object.FindObjectsOfType<AudioSource>().Where(s => s.gameObject == g).ToList();
+    /// <summary>The sources on the object and on its children.</summary>
+    public static System.Collections.Generic.List<AudioSource> AudioSources(this GameObject g) =>
+        Object.FindObjectsOfType<AudioSource>().Where(s => s.gameObject == g || s.transform.parent == g.transform).ToList();
 }
