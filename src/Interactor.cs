@@ -96,9 +96,13 @@ public class Interactor : MonoBehaviour
 
     private void Update()
     {
-        // Only the closest pick is refreshed each frame; the prompt keeps its old position until
-        // the next enter, exit or removal.
-        if (_interactablesInRange.Count > 0) UpdateClosestInteractable();
+        // The prompt moves along when another interactable in range becomes the closest.
+        if (_interactablesInRange.Count > 0)
+        {
+            var previousClosest = _closestInteractable;
+            UpdateClosestInteractable();
+            if (_closestInteractable != previousClosest) UpdateInteractUI();
+        }
     }
 
 

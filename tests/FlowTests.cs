@@ -125,6 +125,12 @@ public class FlowTests
         Assert.Equal("[E]: Pick up red mask", prompt.text);
         Assert.Equal("redPickup", prompt.transform.parent.parent.name);
 
+        // Walking on until the green pickup is the closer one moves the prompt to it.
+        Play.Frames(15, "d");
+        Play.Frames(30);
+        Assert.Equal("[E]: Pick up green mask", prompt.text);
+        Assert.Equal("greenPickup", prompt.transform.parent.parent.name);
+
         // With removePromptAfterInteract the sign's prompt goes until the player leaves and comes back.
         Play.Get<CheckpointHandler>("Checkpoints").TeleportToCheckpoint(1);
         Play.Find("Player").transform.position = new Vector3(6.5f, -2.5f);
