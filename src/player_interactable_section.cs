@@ -22,12 +22,13 @@ public class player_interactable_section : MonoBehaviour
 
     public void OnTriggerEnter2D(Collider2D collision)
     {
-        // Matches only an object named exactly "mask". Leaving disables the collider again even
-        // while the object is on screen.
+        // Matches only an object named exactly "mask". Leaving turns the collider into a trigger,
+        // which no longer blocks but still notices the mask coming back.
         if (collision.name == "mask")
         {
             print("mask is overlapping " + transform.name);
             GetComponent<BoxCollider2D>().enabled = true;
+            GetComponent<BoxCollider2D>().isTrigger = false;
         }
 
         
@@ -38,7 +39,7 @@ public class player_interactable_section : MonoBehaviour
         if (collision.name == "mask")
         {
             print("mask is not overlapping " + transform.name);
-            GetComponent<BoxCollider2D>().enabled = false;
+            GetComponent<BoxCollider2D>().isTrigger = true;
         }
     }
 

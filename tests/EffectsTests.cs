@@ -124,7 +124,10 @@ public class EffectsTests
         Assert.True(section.enabled);
         Play.Find("mask").transform.position = new Vector3(-2, 0.5f);
         Play.Frames(2);
-        Assert.False(section.enabled);
+        Assert.True(section.enabled && section.isTrigger);
+        Play.Find("mask").transform.position = new Vector3(-2, 3);
+        Play.Frames(2);
+        Assert.False(section.isTrigger);
 
         var negmask = Play.Find("mask2");
         Assert.Same(negmask.GetComponent<SpriteRenderer>().sprite, negmask.GetComponent<SpriteMask>().sprite);
