@@ -81,8 +81,9 @@ public class EnemyEntity : Entity
         {
             Vector2 direction = (Vector2)(GameManager.Instance.Player.transform.position - transform.position).normalized;
             // Force is added each frame, so speed builds up according to the body's drag rather
-            // than being fixed at moveSpeed.
-            rigidBody.AddForce(direction * moveSpeed);
+            // than being fixed at moveSpeed. Physics sums the frames' forces over each step, so each
+            // frame adds its share of a step.
+            rigidBody.AddForce(direction * moveSpeed * (Time.deltaTime / Time.fixedDeltaTime));
         }
     }
 }

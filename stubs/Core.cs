@@ -229,6 +229,8 @@ namespace UnityEngine
     {
         public static float timeScale = 1f;
         public static float deltaTime { get; internal set; }
+        /// <summary>The length of the physics step; the stand-in runs one a frame, of the frame's length.</summary>
+        public static float fixedDeltaTime { get; internal set; } = 0.02f;
         public static float unscaledDeltaTime { get; internal set; }
     }
 
