@@ -202,7 +202,8 @@ public class RenderPlatform : MonoBehaviour
                 BoxCollider2D col = sectionGO.AddComponent<BoxCollider2D>();
                 // The platform itself must have a Collider2D. Tiles copy its physics material.
                 sectionGO.GetComponent<Collider2D>().sharedMaterial = transform.GetComponent<Collider2D>().sharedMaterial;
-                col.size = new Vector2(sectionWidth, sectionHeight);
+                // The size is local, so the sprite's size, scaled as the sprite is, covers one tile.
+                col.size = new Vector2(spriteWidth, spriteHeight);
                 // Tiles start non-solid. Section turns this off while the tile is covered.
                 col.isTrigger = true;
 

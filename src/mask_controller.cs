@@ -31,7 +31,7 @@ public class mask_controller : MonoBehaviour
     private MaskUIHandler maskUIHandler;
 
     private bool playedSFX = false;
-    private bool stoppedSFX = false;
+    private bool stoppedSFX = true;
 
     // Color mask computed from enum
     public int colorMask = (int)colours.white;
@@ -105,8 +105,8 @@ public class mask_controller : MonoBehaviour
                     mask_choice = 1;
                 }
             }
-            // The name must contain '_'. For example, "mask_2" moves only while mask_choice is 2.
-            if (name.Split('_')[1] == mask_choice.ToString())
+            // "mask_2" moves only while mask_choice is 2. A name without '_' is not moved.
+            if (name.Contains('_') && name.Split('_')[1] == mask_choice.ToString())
             {
                 transform.Translate(dir * moveSpeed * Time.deltaTime);
             }
@@ -127,19 +127,19 @@ public class mask_controller : MonoBehaviour
         }
 
         // Every mask instance runs this. TryStartDrag lets only the top-most mask under the cursor
-        // move.
+        // move, and only that mask lights up and plays the drag sounds.
         if (mouse.leftButton.wasPressedThisFrame)
         {
             TryStartDrag(mouseWorld);
             
             //enable mask light on
-            if(maskUIHandler != null)
+            if(maskUIHandler != null && activeDrag == this)
             {
                 maskUIHandler.EnableMaskLight(colour);
             }
 
             // playedSFX blocks repeats until release. Nothing plays while timeScale is 0.
-            if (Singleton<SoundManager>.Instance && !playedSFX && Time.timeScale > 0f)
+            if (activeDrag == this && Singleton<SoundManager>.Instance && !playedSFX && Time.timeScale > 0f)
             {
                 playedSFX = true;
                 stoppedSFX = false;
@@ -168,6 +168,8 @@ public class mask_controller : MonoBehaviour
             if (!stoppedSFX && Time.timeScale > 0f)
             {
                 stoppedSFX = true;
+                // A release before the hum starts cancels it, so it does not start after the end.
+                CancelInvoke(nameof(StartLoopSFX));
                 Singleton<SoundManager>.Instance.PlaySFX2D("MaskDisperse");
                 Singleton<SoundManager>.Instance.EndSFX2DLoop("MaskHum");
             }

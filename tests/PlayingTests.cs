@@ -123,6 +123,40 @@ public class PlayingTests
     }
 
     [Fact]
+    public void OnlyTheDraggedMaskLightsUpAndSounds()
+    {
+        Play.Start();
+        PickUpRedAndGreen();
+        var redLight = Play.Find("redMask").transform.GetChild(0).gameObject;
+        var greenLight = Play.Find("greenMask").transform.GetChild(0).gameObject;
+        var empty = Play.Mouse(new Vector3(4, 2));
+        Play.Frames(1, empty, "click");
+        Assert.False(redLight.activeSelf || greenLight.activeSelf);
+        Assert.DoesNotContain("MaskCharge", Play.Playing());
+        Play.Frames(1, empty);
+        Assert.DoesNotContain("MaskDisperse", Play.Playing());
+
+        // A release before the hum has started keeps it from starting.
+        var red = Play.Mouse(Pos("mask_1"));
+        Play.Frames(1, red, "click");
+        Assert.True(redLight.activeSelf);
+        Assert.False(greenLight.activeSelf);
+        Play.Frames(5, red, "click");
+        Play.Frames(30, red);
+        Assert.DoesNotContain("MaskHum", Play.Playing());
+
+        // A mask named without '_' still drags while a gamepad is connected.
+        Play.Find("mask_1").name = "redmask";
+        var to = new Vector3(2, -3.5f);
+        Play.Take();
+        Play.Frames(1, Play.Mouse(Pos("redmask")), "click", "pad");
+        Play.Frames(20, Play.Mouse(to), "click", "pad");
+        Play.Frames(1, Play.Mouse(to), "pad");
+        Assert.Equal(2f, Pos("redmask").x, 2);
+        Assert.DoesNotContain("Error", Play.Take());
+    }
+
+    [Fact]
     public void ColourPlatformsNeedAllTheirBits()
     {
         Play.Start();
@@ -149,6 +183,22 @@ public class PlayingTests
         player.position = new Vector3(2.5f, -2.4f);
         Play.Frames(30);
         Assert.Equal(-2.5f, player.position.y, 2);
+
+        // At resolution 2 each tile's collider covers its half-unit tile.
+        var sprite = Play.Get<SpriteRenderer>("RedPlatform").sprite;
+        var fine = new GameObject("FinePlatform");
+        fine.transform.position = new Vector3(-6, 0);
+        fine.transform.localScale = new Vector3(2, 1, 1);
+        fine.AddComponent<SpriteRenderer>().sprite = sprite;
+        fine.AddComponent<BoxCollider2D>().isTrigger = true;
+        var render = fine.AddComponent<RenderPlatform>();
+        render.resolution = 2;
+        render.sectionSprite = sprite;
+        render.sectionsparent = new GameObject("FineSections").transform;
+        Play.Frames(1);
+        var tiles = Play.Find("FineSections").transform.Cast<Transform>();
+        Assert.Equal(8, tiles.Count());
+        Assert.All(tiles, t => Assert.Equal(new Vector3(0.5f, 0.5f), t.GetComponent<BoxCollider2D>().bounds.size));
     }
 
     [Fact]
