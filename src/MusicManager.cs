@@ -14,12 +14,15 @@ public class MusicManager : Singleton<MusicManager>
     [Header("References")]
     [SerializeField] private AudioSource musicSource;
     [SerializeField] private MusicLibrary _musicLibrary;
+    private Coroutine _crossfade;
 
 
     //Plays a music track with crossfade
     public void PlayMusic(string trackName, float fadeDuration = 0.5f)
     {
-        StartCoroutine(AnimateMusicCrossfade(_musicLibrary.GetTrackFromName(trackName), fadeDuration));
+        // A running crossfade is stopped, so only the newest one sets the volume and track.
+        if (_crossfade != null) StopCoroutine(_crossfade);
+        _crossfade = StartCoroutine(AnimateMusicCrossfade(_musicLibrary.GetTrackFromName(trackName), fadeDuration));
     }
 
     //Plays the main track on awake if enabled

@@ -72,7 +72,6 @@ public class SpiralIntoSizeSprite : MonoBehaviour
 
         // Snaps exactly to targetScale; the rotation is left at its last eased angle.
         transform.localScale = targetScale;
-        routine = null;
         OnSpiralComplete.Invoke();
         // The delayed event fires only when DelayBeforeComplete is above zero.
         if(DelayBeforeComplete> 0)
@@ -80,6 +79,7 @@ public class SpiralIntoSizeSprite : MonoBehaviour
             yield return new WaitForSeconds(DelayBeforeComplete);
 			OnSpiralCompleteDelayed.Invoke();
 		}
+        routine = null;
 
         
     }
