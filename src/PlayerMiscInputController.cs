@@ -35,12 +35,12 @@ public class PlayerMiscInputController : MonoBehaviour
 
     private void OnPausePerformed(InputAction.CallbackContext ctx)
     {
-        Singleton<GameManager>.Instance.TogglePause();
+        GameManager.Instance.TogglePause();
     }
 
     private void OnContinueDialoguePerformed(InputAction.CallbackContext ctx)
     {
-        Singleton<DialogueManager>.Instance.ClickNextDialogue();
+        DialogueManager.Instance.ClickNextDialogue();
     }
 
     private void OnInteractPerformed(InputAction.CallbackContext ctx)
@@ -68,14 +68,14 @@ public class PlayerMiscInputController : MonoBehaviour
     {
         // If the GameManager singleton does not exist yet, pause stays unbound until this
         // component is disabled and enabled again.
-        if (Singleton<GameManager>.Instance != null)
+        if (GameManager.Instance != null)
         {
             print("ENABLED");
             _playerInputActions.Gameplay.Pause.performed += OnPausePerformed;
             _playerInputActions.Gameplay.Pause.Enable();
         }
 
-        if (Singleton<DialogueManager>.Instance != null)
+        if (DialogueManager.Instance != null)
         {
             _playerInputActions.Gameplay.ContinueDialogue.performed += OnContinueDialoguePerformed;
             _playerInputActions.Gameplay.ContinueDialogue.Enable();
@@ -105,13 +105,13 @@ public class PlayerMiscInputController : MonoBehaviour
     /// </summary>
     void OnDisable()
     {
-        if (Singleton<GameManager>.Instance != null)
+        if (GameManager.Instance != null)
         {
             _playerInputActions.Gameplay.Pause.performed -= OnPausePerformed;
             _playerInputActions.Gameplay.Pause.Disable();
         }
 
-        if (Singleton<DialogueManager>.Instance != null)
+        if (DialogueManager.Instance != null)
         {
             _playerInputActions.Gameplay.ContinueDialogue.performed -= OnContinueDialoguePerformed;
             _playerInputActions.Gameplay.ContinueDialogue.Disable();

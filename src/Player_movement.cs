@@ -96,7 +96,7 @@ public class Player_movement : MonoBehaviour
         // standing.
         if (isTouchingGround && !is_grounded)
         {
-            Singleton<SoundManager>.Instance.PlaySFX2D("Land");
+            SoundManager.Instance.PlaySFX2D("Land");
         }
 
         is_grounded = isTouchingGround;
@@ -113,7 +113,7 @@ public class Player_movement : MonoBehaviour
             // Needs is_grounded from this frame's overlap check, so that check must stay above
             // this line.
             player_rigidbody.AddForce(Vector2.up * jump_strength, ForceMode2D.Impulse);
-            Singleton<SoundManager>.Instance.PlaySFX2D("Jump");
+            SoundManager.Instance.PlaySFX2D("Jump");
         }
     }
 }

@@ -83,7 +83,7 @@ public class mask_controller : MonoBehaviour
 
     void StartLoopSFX()
     {
-        Singleton<SoundManager>.Instance.StartSFX2DLoop("MaskHum");
+        SoundManager.Instance.StartSFX2DLoop("MaskHum");
     }
 
     void Update()
@@ -139,12 +139,12 @@ public class mask_controller : MonoBehaviour
             }
 
             // playedSFX blocks repeats until release. Nothing plays while timeScale is 0.
-            if (activeDrag == this && Singleton<SoundManager>.Instance && !playedSFX && Time.timeScale > 0f)
+            if (activeDrag == this && SoundManager.Instance && !playedSFX && Time.timeScale > 0f)
             {
                 playedSFX = true;
                 stoppedSFX = false;
-                Singleton<SoundManager>.Instance.PlaySFX2D("MaskDrag");
-                Singleton<SoundManager>.Instance.PlaySFX2D("MaskCharge");
+                SoundManager.Instance.PlaySFX2D("MaskDrag");
+                SoundManager.Instance.PlaySFX2D("MaskCharge");
                 Invoke(nameof(StartLoopSFX), 0.3f);
             }
             
@@ -170,8 +170,8 @@ public class mask_controller : MonoBehaviour
                 stoppedSFX = true;
                 // A release before the hum starts cancels it, so it does not start after the end.
                 CancelInvoke(nameof(StartLoopSFX));
-                Singleton<SoundManager>.Instance.PlaySFX2D("MaskDisperse");
-                Singleton<SoundManager>.Instance.EndSFX2DLoop("MaskHum");
+                SoundManager.Instance.PlaySFX2D("MaskDisperse");
+                SoundManager.Instance.EndSFX2DLoop("MaskHum");
             }
         } 
 
