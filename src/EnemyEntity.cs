@@ -79,7 +79,7 @@ public class EnemyEntity : Entity
 
         if (GameManager.Instance && GameManager.Instance.Player)
         {
-            Vector2 direction = (Vector2)(GameManager.Instance.Player.transform.position - transform.position).normalized;
+            Vector2 direction = (GameManager.Instance.Player.transform.position - transform.position).normalized;
             // Force is added each frame, so speed builds up according to the body's drag rather
             // than being fixed at moveSpeed. Physics sums the frames' forces over each step, so each
             // frame adds its share of a step.

@@ -37,6 +37,6 @@ public class PlayerAimController : MonoBehaviour
     private Vector2 GetAimDirection()
     {
         // Equal positions give a zero vector, which Shooter refuses to fire along.
-        return (Vector2)(target.position - origin.position).normalized;
+        return (target.position - origin.position).normalized;
     }
 }

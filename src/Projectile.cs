@@ -72,7 +72,7 @@ public class Projectile : MonoBehaviour
 
     public void Initialise(Vector3 direction, List<string> allyTags)
     {
-        _direction = (Vector2)direction.normalized;
+        _direction = direction.normalized;
         _allyTags = allyTags;
     }
 

@@ -214,14 +214,11 @@ public class SoundManager : Singleton<SoundManager>
     private AudioSource GetAvailableAudioSource()
     {
         // Returns the first idle pooled source, or null when all are busy or the pool is empty.
-        AudioSource source;
-        
         foreach (AudioSource s in _audioSourcePool)
         {
             if (s.isPlaying == false)
             {
-                source = s;
-                return source;
+                return s;
             }
         }
         return null;
