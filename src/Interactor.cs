@@ -67,9 +67,9 @@ public class Interactor : MonoBehaviour
 
         // Absolute values stop a negative scale, such as -1 on x to face left, from mirroring the
         // text.
-        var globalScale = interactableDetector.transform.localScale;
-        interactorUIHolder.localScale = new Vector3(Math.Abs(globalScale.x),
-            Math.Abs(globalScale.y), Math.Abs(globalScale.z));
+        var detectorScale = interactableDetector.transform.localScale;
+        interactorUIHolder.localScale = new Vector3(Math.Abs(detectorScale.x),
+            Math.Abs(detectorScale.y), Math.Abs(detectorScale.z));
         interactorUIHolder.localPosition = Vector3.up * 1.5f;
 
         _interactorUIText.enabled = _closestInteractable != null;

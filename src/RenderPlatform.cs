@@ -17,7 +17,7 @@ public class RenderPlatform : MonoBehaviour
 
     public Transform sectionsparent;
 
-    public int colorMask = 7;
+    public int colorMask = (int)colours.white;
 
     /// <summary>
     /// Bit 4 maps to red, 2 to green and 1 to blue. For example, 6 gives (1, 1, 0, 1).

@@ -44,8 +44,8 @@ public class SceneManager : Singleton<SceneManager>
         if (nextBuildIndex < UnityEngine.SceneManagement.SceneManager.sceneCountInBuildSettings) // Check if there are more levels to load
         {
             // This is a scene path, which LoadScene accepts as well as a bare name.
-            string nextCurrentSceneName = SceneUtility.GetScenePathByBuildIndex(nextBuildIndex);
-            LoadScene(nextCurrentSceneName);
+            string nextScenePath = SceneUtility.GetScenePathByBuildIndex(nextBuildIndex);
+            LoadScene(nextScenePath);
         }
         else
         {
